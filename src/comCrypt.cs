@@ -64,6 +64,14 @@ namespace FMClient
             }
             return decStr;
         }
+        /// <summary>
+        /// 将密码的Byte数组截取或以0补足为DES所需的长度
+        /// </summary>
+        private Byte[] ResizeBytesArray(Byte[] bytes, int newSize)
+        {
+            Array.Resize(ref bytes, newSize);
+            return bytes;
+        }
 
     }
 }
