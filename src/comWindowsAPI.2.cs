@@ -75,7 +75,7 @@ namespace FMClient
             SetWindowPos(hWnd, IntPtr.Zero, r4, r5, -1, -1, SWP.NOSIZE|SWP.NOACTIVATE|SWP.NOZORDER);
                     //第二个参数必须取IntPtr.Zero或HWND_TOPMOST,不能填入hWnd  
                     // 否则导致窗体的Bounds为空指针的错误（窗体显示异常）  
-            ShowWindow(hWnd, 3);
+            ShowWindow(hWnd, (int)SW.SHOW);
 
         }
 
