@@ -31,9 +31,9 @@ namespace FMClient
         /// <summary>
         /// fn_SetPrivateProfileString
         /// </summary>
-        public uint fn_SetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, string lpFileName)
+        public uint fn_SetPrivateProfileString(string lpAppName, string lpKeyName, string lpString, string lpFileName)
         {
-            return WritePrivateProfileString(lpAppName, lpKeyName, lpDefault, lpFileName);
+            return WritePrivateProfileString(lpAppName, lpKeyName, lpString, lpFileName);
 
         }
 
@@ -53,26 +53,26 @@ namespace FMClient
         public void sb_CenterWindow(IntPtr hWnd)
         {
             //定义一下以下使用的变量  	
-            RECT r1;
+            RECT windowRect;
 
             //取窗口桌面的句柄  
-            IntPtr r2 = GetDesktopWindow();
+            IntPtr desktopWnd = GetDesktopWindow();
 
             //取窗口的长和宽  
-            GetWindowRect(hWnd, out r1);
+            GetWindowRect(hWnd, out windowRect);
 
             //定义窗口控制桌面的坐标定位  
-            RECT r3;
+            RECT desktopRect;
 
-            //取桌面的坐标，返回到结构r3中  
-            GetClientRect(r2, out r3);
+            //取桌面的坐标，返回到结构desktopRect中  
+            GetClientRect(desktopWnd, out desktopRect);
 
             //取窗口在中间时的左上角坐标        
-            int r4 = (r3.left + r3.right) / 2 - (r1.right - r1.left) / 2;
-            int r5 = (r3.top + r3.bottom) / 2 - (r1.bottom - r1.top) / 2;
+            int left = (desktopRect.left + desktopRect.right) / 2 - (windowRect.right - windowRect.left) / 2;
+            int top = (desktopRect.top + desktopRect.bottom) / 2 - (windowRect.bottom - windowRect.top) / 2;
 
             //改变窗体位置  
-            SetWindowPos(hWnd, IntPtr.Zero, r4, r5, -1, -1, SWP.NOSIZE|SWP.NOACTIVATE|SWP.NOZORDER);
+            SetWindowPos(hWnd, IntPtr.Zero, left, top, -1, -1, SWP.NOSIZE|SWP.NOACTIVATE|SWP.NOZORDER);
                     //第二个参数必须取IntPtr.Zero或HWND_TOPMOST,不能填入hWnd  
                     // 否则导致窗体的Bounds为空指针的错误（窗体显示异常）  
             ShowWindow(hWnd, (int)SW.SHOW);
