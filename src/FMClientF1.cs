@@ -298,7 +298,7 @@ namespace FMClient
  
       // An empty result is treated as a bad ID or no network; only a non-empty path that exists
       // enables the create button.
-      FilePath = Crypt.DecryptString(txtFileMediaID.Text.ToString(), CryptKey);
+      FilePath = Crypt.DecryptString(txtFileMediaID.Text, CryptKey);
 
       if(FilePath == "")
       {
@@ -335,9 +335,9 @@ namespace FMClient
       string CurrentPath = System.IO.Directory.GetCurrentDirectory();
 
       //復合する
-      FilePath = Crypt.DecryptString(txtFileMediaID.Text.ToString(), CryptKey);
+      FilePath = Crypt.DecryptString(txtFileMediaID.Text, CryptKey);
 
-      string FileMediaID = txtFileMediaID.Text.ToString();
+      string FileMediaID = txtFileMediaID.Text;
       string DriveName   = cmbDrive.Items[cmbDrive.SelectedIndex].ToString();
 
       //FileMediaのドライブを作成する。
